@@ -1,0 +1,7 @@
+/// <summary>
+/// A touch point in screen pixels.
+/// </summary>
+public class Finger {
+	public float x;
+	public float y;
+}

@@ -1,0 +1,55 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// J20: the board.
+public class BoardTests : Fixture
+{
+	// Colours 2 and 3 in a checkerboard have no group; column 0 holds what the test paints.
+	static int Checker(int col, int row) { return 2 + (col + row) % 2; }
+
+	[Fact]
+	public void TapSelectsTheGroupThenPopsItAndTheBlocksAboveFall()
+	{
+		var main = Board();
+		Assert.Equal(96, Engine.All<Block>().Length);
+		Paint((c, r) => c == 0 && r < 3 ? 1 : Checker(c, r));
+		var above = Block(0, 3);
+		Tap(0, 1);
+		Assert.Equal(3, Engine.All<Block>().Count(b => b.state == global::Block.StateType.STATE_SELECTED));
+		Assert.All(Enumerable.Range(0, 3), r => Assert.Equal(global::Block.StateType.STATE_SELECTED, Block(0, r).state));
+		Tap(0, 1);
+		Engine.Run(1.5f);
+		Assert.Equal(93, Engine.All<Block>().Length);
+		Assert.Equal("30", main.ianScore.text);
+		Assert.Equal(30, PlayerPrefs.GetInt("score"));
+		Assert.Equal((0, 0), Cell(above));
+	}
+
+	[Fact]
+	public void SingleBlockDoesNotPop()
+	{
+		var main = Board();
+		Paint((c, r) => c == 7 && r < 2 ? 1 : Checker(c, r));
+		Tap(4, 4);
+		Tap(4, 4);
+		Assert.Equal(96, Engine.All<Block>().Length);
+		Assert.Equal("0", main.ianScore.text);
+		Assert.Equal(1, PlayerPrefs.GetInt("stage"));
+	}
+
+	[Fact]
+	public void EmptyColumnClosesAndNoMovesLeftEndsTheStage()
+	{
+		var main = Board();
+		Paint((c, r) => c == 0 ? 1 : Checker(c, r));
+		var right = Block(1, 5);
+		Tap(0, 0);
+		Tap(0, 0);
+		Engine.Run(1.5f);
+		Assert.Equal((0, 5), Cell(right));
+		Assert.Equal(84, Engine.All<Block>().Length);
+		Assert.Equal(2, PlayerPrefs.GetInt("stage"));
+		Assert.Equal(1100, PlayerPrefs.GetInt("target"));
+	}
+}

@@ -1,0 +1,97 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test starts the app afresh: an empty scene and services, and the scripts' statics as at
+// start-up.
+public abstract class Fixture
+{
+	static readonly (FieldInfo, object)[] startUp = typeof(Main).Assembly.GetTypes()
+		.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+		.Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null))).ToArray();
+
+	protected Fixture()
+	{
+		Engine.Reset();
+		foreach (var (field, value) in startUp) field.SetValue(null, value);
+	}
+
+	protected static T Add<T>(string name = null) where T : Component
+	{
+		return Engine.Wire(new GameObject(name ?? typeof(T).Name).AddComponent<T>());
+	}
+
+	protected static T Find<T>(string name) where T : Component { return Engine.Named(name).GetComponent<T>(); }
+	protected static Vector3 At(string name) { return Engine.Named(name).transform.position; }
+	protected static bool Shown(string name) { return At(name).Equals(new Vector3(0, 0, 0)); }
+	protected static void Frames(int count = 1) { for (var i = 0; i < count; i++) Engine.Frame(); }
+
+	// Runs frames until the condition holds, for server replies that come in real time.
+	protected static void Until(Func<bool> condition)
+	{
+		var clock = Stopwatch.StartNew();
+		while (!condition() && clock.ElapsedMilliseconds < 10000)
+		{
+			Engine.Frame();
+			Thread.Sleep(2);
+		}
+		Assert.True(condition());
+	}
+
+	// What the scripts log while the action runs.
+	protected static string Log(Action action)
+	{
+		var old = Console.Out;
+		var log = new System.IO.StringWriter();
+		Console.SetOut(log);
+		try { action(); } finally { Console.SetOut(old); }
+		return log.ToString();
+	}
+
+	// The Play board as its scene joins it: Main on "Controller" with an AudioSource and the six
+	// block prefabs, then the frames that start the board and its blocks.
+	protected static Main Board(int stage = 1)
+	{
+		PlayerPrefs.SetInt("stage", stage);
+		PlayerPrefs.SetInt("target", 500);
+		var controller = new GameObject("Controller");
+		controller.AddComponent<AudioSource>();
+		var main = Engine.Wire(controller.AddComponent<Main>());
+		var prefabs = new[] { main.block_blue, main.block_green, main.block_purple, main.block_red, main.block_yellow, main.block_stone };
+		for (var i = 0; i < prefabs.Length; i++)
+		{
+			prefabs[i].colorType = i;
+			prefabs[i].gameObject.AddComponent<SpriteRenderer>();
+			Engine.Prefab(prefabs[i].gameObject);
+		}
+		Frames(2);
+		return main;
+	}
+
+	protected static (int col, int row) Cell(Block b)
+	{
+		var p = b.transform.position;
+		return ((int)Math.Round(p.x / Main.BLOCK_SIZE) + 4, (int)Math.Round((p.y + 70) / Main.BLOCK_SIZE) + 6);
+	}
+
+	protected static Block Block(int col, int row) { return Engine.All<Block>().SingleOrDefault(b => Cell(b) == (col, row)); }
+
+	protected static void Paint(Func<int, int, int> colour)
+	{
+		foreach (var b in Engine.All<Block>()) b.colorType = colour(Cell(b).col, Cell(b).row);
+	}
+
+	// A touch where the cell is drawn: began on one frame, ended on the next.
+	protected static void Tap(int col, int row)
+	{
+		var size = Main.BLOCK_SIZE;
+		Input.Tap(new Vector2(size * col - 3.5f * size + Screen.width / 2, size * row - 5.5f * size - 70 + Screen.height / 2));
+		Frames(2);
+	}
+}
