@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class BackClick : MonoBehaviour {
 	void OnClick() {
-		// Looks up PlayBGSet on this same object, not on MusicController.
-		PlayBGSet script = GetComponent<PlayBGSet>();
+		// PlayBGSet lives on MusicController.
+		PlayBGSet script = GameObject.Find("MusicController").GetComponent<PlayBGSet>();
 		script.setNotPlayBG();
 		Application.LoadLevel("PlayerList");
 	}

@@ -10,9 +10,9 @@ public class HummerClick : MonoBehaviour {
 	public GameObject hummerAnim;
  	
 	/// <summary>
-	/// OnStart is not a Unity message, so this reset runs only if something calls it explicitly.
+	/// Clears hammer mode left on from an earlier Play.
 	/// </summary>
-	void OnStart(){
+	void Start(){
 		isClick =false;
 		hummerAnim.SetActiveRecursively(false);
 		

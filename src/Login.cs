@@ -16,7 +16,7 @@ public class Login : MonoBehaviour {
         PlayerPrefs.SetString("state", string.Empty);
         loadDialog.SetActive(false);
         // A saved token of 10 characters or fewer counts as absent and triggers a new fast login;
-        // a longer one skips the request.
+        // a longer one fetches the game name instead.
         if (PlayerPrefs.GetString("token", string.Empty).Length <= 10)
         {
                 Debug.Log("go");
@@ -29,6 +29,7 @@ public class Login : MonoBehaviour {
             loadDialog.SetActive(false);
             Debug.Log("nothing token length " + PlayerPrefs.GetString("token").Length);
             Debug.Log("nothing device_id " + PlayerPrefs.GetString("device_id"));
+            StartCoroutine(IGetName("go"));
         }
     }
 

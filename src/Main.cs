@@ -317,23 +317,21 @@ public class Main : MonoBehaviour {
 			if (lst.Count >= 2) {
 				music.PlayOneShot(playPop);//發出聲音
 				int countb = lst.Count;
-				// Any count of 6 or more takes this first branch, so the later branches never run.
-				// In effect scoring is 10 per block for 2 to 5 blocks and 5 per block for 6 or
-				// more. For example, 4 blocks give 40 points and 7 blocks give 35.
-				if (countb >= 6) {
-					jiesuan = 5;
+				// Points per block: 10 for 2 to 5 blocks, 5 for 6 to 8, 10 for 9 to 11 and 20 for 12
+				// or more. For example, 4 blocks give 40 points and 7 blocks give 35.
+				if (countb >= 12) {
+					jiesuan = 20;
 				} else if (countb >= 9) {
 					jiesuan = 10;
-				} else if (countb >= 12) {
-					jiesuan = 20;
+				} else if (countb >= 6) {
+					jiesuan = 5;
 				}
 				_score += jiesuan * lst.Count;
 				
 				if(jiesuan <(jiesuan*lst.Count)){
 					 										
-					// Range(int,int) excludes the upper bound, so only Spark1 or Spark2 is ever
-					// shown.
-					int fp = UnityEngine.Random.Range(0,2);
+					// Range(int,int) excludes the upper bound, so 3 reaches all three sparks.
+					int fp = UnityEngine.Random.Range(0,3);
 					if(fp == 0){
 						Spark1.SetActive(true); 
 					}else if(fp ==1){
@@ -569,9 +567,9 @@ public class Main : MonoBehaviour {
 			//updata next target
 			PlayerPrefs.SetInt("target", PlayerPrefs.GetInt("target") + (500 + (stage *100)));
 			
-			// Parses the on-screen label, so it throws if newScore holds anything other than an
+			// Parses the on-screen label, so it throws if ianScore holds anything other than an
 			// integer.
-			int currentScore = int.Parse(newScore.text );
+			int currentScore = int.Parse(ianScore.text );
 			
 			if(PlayerPrefs.GetInt("fbscore")<currentScore &&  PlayerPrefs.GetString("state") == "fb" ){
 			   	PlayerPrefs.SetInt("fbscore", currentScore);

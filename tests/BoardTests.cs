@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -38,9 +39,43 @@ public class BoardTests : Fixture
 		Assert.Equal(1, PlayerPrefs.GetInt("stage"));
 	}
 
-	[Fact]
-	public void EmptyColumnClosesAndNoMovesLeftEndsTheStage()
+	[Theory]
+	[InlineData(2, 20)]
+	[InlineData(6, 30)]
+	[InlineData(9, 90)]
+	public void PointsPerBlockFollowTheGroupSize(int size, int score)
 	{
+		var main = Board();
+		Paint((c, r) => c == 0 && r < size ? 1 : Checker(c, r));
+		Tap(0, 0);
+		Tap(0, 0);
+		Assert.Equal(score + "", main.ianScore.text);
+	}
+
+	[Fact]
+	public void PopsReachAllThreeSparks()
+	{
+		var main = Board();
+		Paint((c, r) => c % 2 == 1 ? Checker(c, r) : r / 2 % 2 == 0 ? 1 : 4);
+		var seen = new HashSet<GameObject>();
+		for (var pop = 0; pop < 20; pop++)
+		{
+			Tap(pop / 5 * 2, 0);
+			Tap(pop / 5 * 2, 0);
+			seen.UnionWith(new[] { main.Spark1, main.Spark2, main.Spark3 }.Where(s => s.activeSelf));
+			Engine.Run(0.35f);
+		}
+		Assert.Equal(3, seen.Count);
+		Assert.False(main.Spark1.activeSelf || main.Spark2.activeSelf || main.Spark3.activeSelf);
+		Assert.Equal("400", main.ianScore.text);
+	}
+
+	[Theory]
+	[InlineData(0, "gameoverDialog")]
+	[InlineData(1000, "playEndDialog")]
+	public void EmptyColumnClosesAndNoMovesLeftEndsTheStage(int earlier, string dialog)
+	{
+		PlayerPrefs.SetInt("play_score", earlier);
 		var main = Board();
 		Paint((c, r) => c == 0 ? 1 : Checker(c, r));
 		var right = Block(1, 5);
@@ -49,7 +84,10 @@ public class BoardTests : Fixture
 		Engine.Run(1.5f);
 		Assert.Equal((0, 5), Cell(right));
 		Assert.Equal(84, Engine.All<Block>().Length);
+		Assert.Equal(earlier + 240 + "", main.ianScore.text);
 		Assert.Equal(2, PlayerPrefs.GetInt("stage"));
 		Assert.Equal(1100, PlayerPrefs.GetInt("target"));
+		Assert.True(Shown(dialog));
+		Assert.True(SynoLixBillingManager.payIsShow);
 	}
 }

@@ -11,8 +11,11 @@ public class HammerTests : Fixture
 		var main = Board();
 		PlayerPrefs.SetInt("Hummer", 5);
 		Paint((c, r) => 1);
+		HummerClick.isClick = true;
 		var hammer = Add<HummerClick>();
 		Frames();
+		Assert.False(HummerClick.isClick);
+		Assert.False(main.hummerAnim.activeSelf);
 		hammer.gameObject.SendMessage("OnClick");
 		Frames();
 		Assert.True(Main.isUsingHummer);
