@@ -15,10 +15,10 @@ public class BoardTests : Fixture
 		var main = Board();
 		Assert.Equal(96, Engine.All<Block>().Length);
 		Paint((c, r) => c == 0 && r < 3 ? 1 : Checker(c, r));
-		var above = Block(0, 3);
+		var above = BlockAt(0, 3);
 		Tap(0, 1);
-		Assert.Equal(3, Engine.All<Block>().Count(b => b.state == global::Block.StateType.STATE_SELECTED));
-		Assert.All(Enumerable.Range(0, 3), r => Assert.Equal(global::Block.StateType.STATE_SELECTED, Block(0, r).state));
+		Assert.Equal(3, Engine.All<Block>().Count(b => b.state == Block.StateType.STATE_SELECTED));
+		Assert.All(Enumerable.Range(0, 3), r => Assert.Equal(Block.StateType.STATE_SELECTED, BlockAt(0, r).state));
 		Tap(0, 1);
 		Engine.Run(1.5f);
 		Assert.Equal(93, Engine.All<Block>().Length);
@@ -78,7 +78,7 @@ public class BoardTests : Fixture
 		PlayerPrefs.SetInt("play_score", earlier);
 		var main = Board();
 		Paint((c, r) => c == 0 ? 1 : Checker(c, r));
-		var right = Block(1, 5);
+		var right = BlockAt(1, 5);
 		Tap(0, 0);
 		Tap(0, 0);
 		Engine.Run(1.5f);

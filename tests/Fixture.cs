@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -19,6 +20,7 @@ public abstract class Fixture
 	protected Fixture()
 	{
 		Engine.Reset();
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		foreach (var (field, value) in startUp) field.SetValue(null, value);
 	}
 
@@ -80,7 +82,7 @@ public abstract class Fixture
 		return ((int)Math.Round(p.x / Main.BLOCK_SIZE) + 4, (int)Math.Round((p.y + 70) / Main.BLOCK_SIZE) + 6);
 	}
 
-	protected static Block Block(int col, int row) { return Engine.All<Block>().SingleOrDefault(b => Cell(b) == (col, row)); }
+	protected static Block BlockAt(int col, int row) { return Engine.All<Block>().SingleOrDefault(b => Cell(b) == (col, row)); }
 
 	protected static void Paint(Func<int, int, int> colour)
 	{

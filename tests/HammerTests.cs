@@ -20,10 +20,10 @@ public class HammerTests : Fixture
 		Frames();
 		Assert.True(Main.isUsingHummer);
 		Assert.True(main.hummerAnim.activeSelf);
-		var above = Block(3, 5);
+		var above = BlockAt(3, 5);
 		Tap(3, 4);
-		Assert.Equal(global::Block.StateType.STATE_DEL, Block(3, 4).state);
-		Assert.Equal(1, Engine.All<Block>().Count(b => b.state != global::Block.StateType.STATE_NORMAL));
+		Assert.Equal(Block.StateType.STATE_DEL, BlockAt(3, 4).state);
+		Assert.Equal(1, Engine.All<Block>().Count(b => b.state != Block.StateType.STATE_NORMAL));
 		Tap(3, 4);
 		Engine.Run(1.5f);
 		Assert.Equal(95, Engine.All<Block>().Length);
