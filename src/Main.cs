@@ -571,10 +571,10 @@ public class Main : MonoBehaviour {
 			// integer.
 			int currentScore = int.Parse(ianScore.text );
 			
-			if(PlayerPrefs.GetInt("fbscore")<currentScore &&  PlayerPrefs.GetString("state") == "fb" ){
+			if(PlayerPrefs.GetInt("fbscore")<=currentScore &&  PlayerPrefs.GetString("state") == "fb" ){
 			   	PlayerPrefs.SetInt("fbscore", currentScore);
 				StartCoroutine(IPostScore(""));
-			}else if(  PlayerPrefs.GetInt("score")<currentScore){
+			}else if(  PlayerPrefs.GetInt("score")<=currentScore){
 			   	PlayerPrefs.SetInt("score", currentScore);
 				StartCoroutine(IPostScore(""));
 			}

@@ -96,4 +96,24 @@ public abstract class Fixture
 		Input.Tap(new Vector2(size * col - 3.5f * size + Screen.width / 2, size * row - 5.5f * size - 70 + Screen.height / 2));
 		Frames(2);
 	}
+
+	// The rank row prefab with the children that the rankings look up.
+	protected static GameObject RankRow()
+	{
+		var row = new GameObject("row");
+		foreach (var name in new[] { "NameBG", "Score", "RankId", "RankList", "HeadBG" })
+		{
+			var child = new GameObject(name);
+			child.transform.parent = row.transform;
+			if (name == "RankList" || name == "HeadBG") child.AddComponent<UITexture>();
+			else child.AddComponent<UILabel>();
+		}
+		return Engine.Prefab(row);
+	}
+
+	protected static string[] Rows(GameObject grid, string child)
+	{
+		return grid.transform.Cast<Transform>()
+			.Select(t => t.FindChild(child).GetComponent<UILabel>().text).ToArray();
+	}
 }
