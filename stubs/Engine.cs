@@ -211,6 +211,9 @@ namespace UnityEngine
 			}
 		}
 
+		// Whether a coroutine still waits for a server's reply.
+		internal static bool Waiting { get { return routines.Any(r => r.wait is WWW); } }
+
 		// Runs the action at the start of the next frame, as a service's answer arrives.
 		internal static void Next(Action action) { next.Add(action); }
 

@@ -24,7 +24,7 @@ public class GameServer : IDisposable
 	}
 
 	readonly HttpListener listener = new HttpListener();
-	readonly List<Player> players = new List<Player>();
+	internal readonly List<Player> players = new List<Player>();
 	internal readonly List<string> receipts = new List<string>();
 	internal readonly List<string> requests = new List<string>();
 

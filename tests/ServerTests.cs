@@ -117,7 +117,7 @@ public class ServerTests : Fixture
 			var rank = Add<GetAllRank>();
 			rank.ItemPref = RankRow();
 			rank.RootGrid.AddComponent<UIGrid>();
-			Until(() => Rows(rank.RootGrid, "NameBG").Length == 5);
+			Until(() => Rows(rank.RootGrid, "NameBG").Length == 5 && !Engine.Waiting);
 			Frames();
 			Assert.Equal(new[] { "Amy", "Bob", "Cy", "Dee", "guest1" }, Rows(rank.RootGrid, "NameBG"));
 			Assert.Equal(new[] { "300", "200", "100", "50", "0" }, Rows(rank.RootGrid, "Score"));
