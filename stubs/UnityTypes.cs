@@ -42,7 +42,7 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		internal static System.Random generator = new System.Random(1);
+		internal static System.Random generator = new System.Random();
 		public static int Range(int min, int max) { return generator.Next(min, max); }
 	}
 
