@@ -118,6 +118,7 @@ static class Host
 			var controller = new GameObject("Controller");
 			controller.AddComponent<AudioSource>();
 			var main = Engine.Wire(controller.AddComponent<global::Main>());
+			main.gameInfo.SetActive(false);
 			var blocks = new[] { main.block_blue, main.block_green, main.block_purple, main.block_red, main.block_yellow, main.block_stone };
 			for (var i = 0; i < blocks.Length; i++)
 			{

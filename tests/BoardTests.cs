@@ -14,6 +14,8 @@ public class BoardTests : Fixture
 	{
 		var main = Board();
 		Assert.Equal(96, Engine.All<Block>().Length);
+		Assert.DoesNotContain(Engine.All<Block>(), b => b.colorType == ColorType.COLOR_STONE);
+		Assert.False(main.gameInfo.activeSelf);
 		Paint((c, r) => c == 0 && r < 3 ? 1 : Checker(c, r));
 		var above = BlockAt(0, 3);
 		Tap(0, 1);
@@ -35,6 +37,8 @@ public class BoardTests : Fixture
 		Tap(4, 4);
 		Tap(4, 4);
 		Assert.Equal(96, Engine.All<Block>().Length);
+		Assert.DoesNotContain(Engine.All<Block>(), b => b.colorType == ColorType.COLOR_STONE);
+		Assert.False(main.gameInfo.activeSelf);
 		Assert.Equal("0", main.ianScore.text);
 		Assert.Equal(1, PlayerPrefs.GetInt("stage"));
 	}
@@ -89,5 +93,25 @@ public class BoardTests : Fixture
 		Assert.Equal(1100, PlayerPrefs.GetInt("target"));
 		Assert.True(Shown(dialog));
 		Assert.True(SynoLixBillingManager.payIsShow);
+	}
+
+	[Fact]
+	public void StageTwoBringsStonesThatNeverPopAndItsNoticeOnce()
+	{
+		var main = Board(2);
+		Assert.InRange(Engine.All<Block>().Count(b => b.colorType == ColorType.COLOR_STONE), 1, 4);
+		Assert.True(main.gameInfo.activeSelf);
+		Paint((c, r) => c == 0 && r < 2 ? ColorType.COLOR_STONE : Checker(c, r) + (c == 7 && r < 2 ? 9 : 0));
+		Tap(0, 0);
+		Assert.Equal(Block.StateType.STATE_NORMAL, BlockAt(0, 0).state);
+		main.hideGameInfoDialog();
+		Assert.False(main.gameInfo.activeSelf);
+		Tap(0, 0);
+		Assert.Equal(1, Engine.All<Block>().Count(b => b.state == Block.StateType.STATE_SELECTED));
+		Tap(0, 0);
+		Assert.Equal(96, Engine.All<Block>().Length);
+		Engine.Reset();
+		PlayerPrefs.SetInt("showStage2Info", 999);
+		Assert.False(Board(2).gameInfo.activeSelf);
 	}
 }

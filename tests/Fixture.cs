@@ -65,6 +65,7 @@ public abstract class Fixture
 		var controller = new GameObject("Controller");
 		controller.AddComponent<AudioSource>();
 		var main = Engine.Wire(controller.AddComponent<Main>());
+		main.gameInfo.SetActive(false);
 		var prefabs = new[] { main.block_blue, main.block_green, main.block_purple, main.block_red, main.block_yellow, main.block_stone };
 		for (var i = 0; i < prefabs.Length; i++)
 		{

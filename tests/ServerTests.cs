@@ -128,6 +128,7 @@ public class ServerTests : Fixture
 			Assert.Equal(new Vector3(0, -400, 0), rows[4].localPosition);
 			Assert.NotEqual("", PlayerPrefs.GetString("allrank"));
 		}
+		PlayerPrefs.SetString("getallscore", "Y");
 		var offline = Add<GetAllRank>("offline");
 		offline.ItemPref = RankRow();
 		offline.RootGrid = new GameObject("offlineGrid");
