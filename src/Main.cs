@@ -571,6 +571,7 @@ public class Main : MonoBehaviour {
 			// integer.
 			int currentScore = int.Parse(ianScore.text );
 			
+			// PopThisBlock has already saved this score as the best, so an equal best is posted.
 			if(PlayerPrefs.GetInt("fbscore")<=currentScore &&  PlayerPrefs.GetString("state") == "fb" ){
 			   	PlayerPrefs.SetInt("fbscore", currentScore);
 				StartCoroutine(IPostScore(""));
