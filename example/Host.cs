@@ -101,31 +101,14 @@ static class Host
 				typeof(CertClick), typeof(ShowBuyDimDilaog), typeof(ShowBuyHearScrollView), typeof(BuyDimaidClick), typeof(PlayerListToSetup),
 				typeof(ToStart), typeof(ShowBuyMoney), typeof(PlayerClickButtonSound));
 			Engine.Named("RootGrid").AddComponent<UIGrid>();
-			var row = Engine.Named("ItemPref");
-			foreach (var part in new[] { "NameBG", "Score", "RankId", "RankList", "HeadBG" })
-			{
-				var child = new GameObject(part);
-				child.transform.parent = row.transform;
-				child.AddComponent(part == "RankList" || part == "HeadBG" ? typeof(UITexture) : typeof(UILabel));
-			}
-			Engine.Prefab(row);
+			Scenes.RankRow(Engine.Named("ItemPref"));
 			new GameObject("dialog") { tag = "dialog" }.transform.position = new Vector3(0, 9999, 0);
 			Labels("price", 3, 6, 9, 12, 15);
 			Labels("pack", 1, 6, 15, 30, 60);
 		}
 		else if (scene == "Play")
 		{
-			var controller = new GameObject("Controller");
-			controller.AddComponent<AudioSource>();
-			var main = Engine.Wire(controller.AddComponent<global::Main>());
-			main.gameInfo.SetActive(false);
-			var blocks = new[] { main.block_blue, main.block_green, main.block_purple, main.block_red, main.block_yellow, main.block_stone };
-			for (var i = 0; i < blocks.Length; i++)
-			{
-				blocks[i].colorType = i;
-				blocks[i].gameObject.AddComponent<SpriteRenderer>();
-				Engine.Prefab(blocks[i].gameObject);
-			}
+			Scenes.Board();
 			Engine.Wire(new GameObject("MusicController").AddComponent<PlayBGSet>());
 			Scripts(typeof(HummerClick), typeof(PlayLangeSet), typeof(MenuButton), typeof(BackButtonClick), typeof(BackClick), typeof(ToPlayerListButton),
 				typeof(CaculateHeartPlay), typeof(BuyHummer), typeof(ShowBuyHummScrollView), typeof(CancelAllDialog), typeof(SynoLixBillingManager));

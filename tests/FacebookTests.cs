@@ -90,7 +90,7 @@ public class FacebookTests : Fixture
 			PlayerPrefsX.SetStringArray("fbid", new[] { "200", "300" });
 			PlayerPrefsX.SetStringArray("fburl", new[] { "u200", "u300" });
 			var rank = Add<GetFBRank>();
-			rank.ItemPref = RankRow();
+			rank.ItemPref = Scenes.RankRow(new GameObject("row"));
 			rank.RootGrid.AddComponent<UIGrid>();
 			Until(() => PlayerPrefs.GetString("fbrank") != "");
 			Assert.Empty(Rows(rank.RootGrid, "NameBG"));

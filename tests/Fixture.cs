@@ -56,23 +56,12 @@ public abstract class Fixture
 		return log.ToString();
 	}
 
-	// The Play board as its scene joins it: Main on "Controller" with an AudioSource and the six
-	// block prefabs, then the frames that start the board and its blocks.
+	// The Play board as its scene joins it, then the frames that start the board and its blocks.
 	protected static Main Board(int stage = 1)
 	{
 		PlayerPrefs.SetInt("stage", stage);
 		PlayerPrefs.SetInt("target", 500);
-		var controller = new GameObject("Controller");
-		controller.AddComponent<AudioSource>();
-		var main = Engine.Wire(controller.AddComponent<Main>());
-		main.gameInfo.SetActive(false);
-		var prefabs = new[] { main.block_blue, main.block_green, main.block_purple, main.block_red, main.block_yellow, main.block_stone };
-		for (var i = 0; i < prefabs.Length; i++)
-		{
-			prefabs[i].colorType = i;
-			prefabs[i].gameObject.AddComponent<SpriteRenderer>();
-			Engine.Prefab(prefabs[i].gameObject);
-		}
+		var main = Scenes.Board();
 		Frames(2);
 		return main;
 	}
@@ -96,20 +85,6 @@ public abstract class Fixture
 		var size = Main.BLOCK_SIZE;
 		Input.Tap(new Vector2(size * col - 3.5f * size + Screen.width / 2, size * row - 5.5f * size - 70 + Screen.height / 2));
 		Frames(2);
-	}
-
-	// The rank row prefab with the children that the rankings look up.
-	protected static GameObject RankRow()
-	{
-		var row = new GameObject("row");
-		foreach (var name in new[] { "NameBG", "Score", "RankId", "RankList", "HeadBG" })
-		{
-			var child = new GameObject(name);
-			child.transform.parent = row.transform;
-			if (name == "RankList" || name == "HeadBG") child.AddComponent<UITexture>();
-			else child.AddComponent<UILabel>();
-		}
-		return Engine.Prefab(row);
 	}
 
 	protected static string[] Rows(GameObject grid, string child)

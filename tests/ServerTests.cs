@@ -115,7 +115,7 @@ public class ServerTests : Fixture
 				p.score = score;
 			}
 			var rank = Add<GetAllRank>();
-			rank.ItemPref = RankRow();
+			rank.ItemPref = Scenes.RankRow(new GameObject("row"));
 			rank.RootGrid.AddComponent<UIGrid>();
 			Until(() => Rows(rank.RootGrid, "NameBG").Length == 5 && !Engine.Waiting);
 			Frames();
@@ -130,7 +130,7 @@ public class ServerTests : Fixture
 		}
 		PlayerPrefs.SetString("getallscore", "Y");
 		var offline = Add<GetAllRank>("offline");
-		offline.ItemPref = RankRow();
+		offline.ItemPref = Scenes.RankRow(new GameObject("row"));
 		offline.RootGrid = new GameObject("offlineGrid");
 		offline.RootGrid.AddComponent<UIGrid>();
 		Until(() => Rows(offline.RootGrid, "NameBG").Length == 5);
