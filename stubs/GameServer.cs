@@ -4,6 +4,7 @@
 // JSON; facebook/login bare JSON) and keeps players, tokens, names, scores and receipts in memory,
 // so every reply comes from what was sent to it. An unknown token gets error "1".
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
@@ -25,8 +26,9 @@ public class GameServer : IDisposable
 
 	readonly HttpListener listener = new HttpListener();
 	internal readonly List<Player> players = new List<Player>();
-	internal readonly List<string> receipts = new List<string>();
-	internal readonly List<string> requests = new List<string>();
+	// Read by tests while the server runs.
+	internal readonly ConcurrentQueue<string> receipts = new ConcurrentQueue<string>();
+	internal readonly ConcurrentQueue<string> requests = new ConcurrentQueue<string>();
 
 	public static GameServer Start() { return new GameServer(); }
 
@@ -72,7 +74,7 @@ public class GameServer : IDisposable
 
 	string Reply(string path, NameValueCollection field)
 	{
-		requests.Add(path);
+		requests.Enqueue(path);
 		if (path == "user/fastlogin")
 		{
 			var guest = players.FirstOrDefault(p => p.device == field["device_id"] && p.fbid == null) ?? Join(field["device_id"], null);
@@ -97,7 +99,7 @@ public class GameServer : IDisposable
 				player.score = Math.Max(player.score, int.Parse(field["score"]));
 				return Text(new { error = "0" });
 			case "user/store":
-				receipts.Add(field["storestring"]);
+				receipts.Enqueue(field["storestring"]);
 				return Text(new { error = "0" });
 			case "rank":
 				return Text(new { error = "0", data = players.OrderByDescending(p => p.score)

@@ -57,7 +57,7 @@ public class StoreTests : Fixture
 			Assert.True(Shown("successDialog"));
 			Assert.False(AndroidInAppPurchaseManager.instance.inventory.IsProductPurchased("diamond_6"));
 			Until(() => server.receipts.Count == 1);
-			Assert.Contains("diamond_6", server.receipts[0]);
+			Assert.Contains("diamond_6", server.receipts.Single());
 			solvi.payDilaog();
 			Frames();
 			Assert.Equal(new Vector3(0, 9000, 0), At("successDialog"));
