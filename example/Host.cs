@@ -42,8 +42,7 @@ static class Host
 			case "send": GameObject.Find(w[1]).SendMessage(w[2].Split(' ')[0], w[2].Contains(' ') ? Engine.Named(w[2].Split(' ')[1]).GetComponent<UILabel>() : null); break;
 			case "type": Engine.Named(w[1]).GetComponent<UILabel>().text = w.Length > 2 ? w[2] : ""; break;
 			case "tap":
-				var size = global::Main.BLOCK_SIZE;
-				Input.Tap(new Vector2(size * float.Parse(w[1]) - 3.5f * size + Screen.width / 2, size * float.Parse(w[2]) - 5.5f * size - 70 + Screen.height / 2));
+				Scenes.Tap(float.Parse(w[1]), float.Parse(w[2]));
 				break;
 			case "key" when w[1] == "escape": Input.Press(KeyCode.Escape); break;
 			case "wait": Engine.Run(float.Parse(w[1])); break;
@@ -135,7 +134,7 @@ static class Host
 				Console.WriteLine("  " + string.Join(" ", new[] { "RankId", "NameBG", "Score" }.Select(p => row.FindChild(p).GetComponent<UILabel>().text)));
 		var cells = new System.Collections.Generic.Dictionary<(int, int), Block>();
 		foreach (var b in Engine.All<Block>())
-			cells[((int)Math.Round(b.transform.position.x / global::Main.BLOCK_SIZE) + 4, (int)Math.Round((b.transform.position.y + 70) / global::Main.BLOCK_SIZE) + 6)] = b;
+			cells[Scenes.Cell(b)] = b;
 		if (cells.Count == 0) return;
 		Console.WriteLine("board (row 11 at the top; * selected, x marked by the hammer):");
 		for (var row = 11; row >= 0; row--)

@@ -1,4 +1,5 @@
 // Pieces of the scenes that the host builds and that the tests build the same way.
+using System;
 using UnityEngine;
 
 static class Scenes
@@ -31,5 +32,19 @@ static class Scenes
 			child.AddComponent(part == "RankList" || part == "HeadBG" ? typeof(UITexture) : typeof(UILabel));
 		}
 		return Engine.Prefab(row);
+	}
+
+	// The board cell a block is drawn on, as startNew places it: column 0 to 7, row 0 at the bottom.
+	internal static (int col, int row) Cell(Block b)
+	{
+		var p = b.transform.position;
+		return ((int)Math.Round(p.x / Main.BLOCK_SIZE) + 4, (int)Math.Round((p.y + 70) / Main.BLOCK_SIZE) + 6);
+	}
+
+	// A touch at the centre of that cell on the screen: began on one frame, ended on the next.
+	internal static void Tap(float col, float row)
+	{
+		var size = Main.BLOCK_SIZE;
+		Input.Tap(new Vector2(size * col - 3.5f * size + Screen.width / 2, size * row - 5.5f * size - 70 + Screen.height / 2));
 	}
 }

@@ -66,11 +66,7 @@ public abstract class Fixture
 		return main;
 	}
 
-	protected static (int col, int row) Cell(Block b)
-	{
-		var p = b.transform.position;
-		return ((int)Math.Round(p.x / Main.BLOCK_SIZE) + 4, (int)Math.Round((p.y + 70) / Main.BLOCK_SIZE) + 6);
-	}
+	protected static (int col, int row) Cell(Block b) { return Scenes.Cell(b); }
 
 	protected static Block BlockAt(int col, int row) { return Engine.All<Block>().SingleOrDefault(b => Cell(b) == (col, row)); }
 
@@ -79,11 +75,10 @@ public abstract class Fixture
 		foreach (var b in Engine.All<Block>()) b.colorType = colour(Cell(b).col, Cell(b).row);
 	}
 
-	// A touch where the cell is drawn: began on one frame, ended on the next.
+	// A touch on the cell, and the two frames it takes.
 	protected static void Tap(int col, int row)
 	{
-		var size = Main.BLOCK_SIZE;
-		Input.Tap(new Vector2(size * col - 3.5f * size + Screen.width / 2, size * row - 5.5f * size - 70 + Screen.height / 2));
+		Scenes.Tap(col, row);
 		Frames(2);
 	}
 
