@@ -147,6 +147,12 @@ public class GetFBRank : MonoBehaviour {
 				myFriendss.Add(new FBItem(fbid,gamename,(numCount+1)+"",score,url));
 				Debug.Log("fbid== "+fbid +"rank== "+rank+" score== "+score+" gamename== "+gamename+" url== "+url);
 			}
+			if(!isc){
+				myFriendss.Add(new FBItem(SPFacebook.instance.UserId,
+				                      PlayerPrefs.GetString("fbgamename",""),
+				                       (numCount+1)+"",meScore+"",
+				                      SPFacebook.instance.userInfo.GetProfileUrl(FacebookProfileImageSize.square)));
+			}
 			Debug.Log("showAllRank fb == "+myFriendss.Count);
 			
 			for(var i =0;i<myFriendss.Count;i++ ){

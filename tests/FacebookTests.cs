@@ -72,7 +72,7 @@ public class FacebookTests : Fixture
 	}
 
 	[Fact]
-	public void FriendsRankingPlacesThePlayerByScoreWithNamesFromTheSavedArrays()
+	public void FriendsRankingPlacesThePlayerByScoreOrLastWithNamesFromTheSavedArrays()
 	{
 		using (var server = GameServer.Start())
 		{
@@ -99,6 +99,13 @@ public class FacebookTests : Fixture
 			Assert.Equal(new[] { "300", "200", "100" }, Rows(rank.RootGrid, "Score"));
 			Assert.Equal(new[] { "1", "2", "3" }, Rows(rank.RootGrid, "RankId"));
 			Assert.True(GetFBRank.isFBshow);
+
+			PlayerPrefs.SetInt("fbscore", 50);
+			GetFBRank.isFBshow = false;
+			rank.getFBRank();
+			Frames();
+			Assert.Equal(new[] { "Ned", "Olala", "Mia" }, Rows(rank.RootGrid, "NameBG"));
+			Assert.Equal(new[] { "300", "100", "50" }, Rows(rank.RootGrid, "Score"));
 		}
 		PlayerPrefs.SetString("state", "normal");
 		var other = Add<GetFBRank>("other");
