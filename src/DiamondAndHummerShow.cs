@@ -66,19 +66,19 @@ public class DiamondAndHummerShow : MonoBehaviour {
 				heartCount = 30;
 			}
 			
-			if((heart + countDaill) >= 1) {
+			if((heart + heartCount) >= 1) {
 				heartLabel1.mainTexture = okHeart;
 			}
-			if((heart + countDaill) >= 2) {
+			if((heart + heartCount) >= 2) {
 				heartLabel2.mainTexture = okHeart;
 			}
-			if((heart + countDaill) >= 3) {
+			if((heart + heartCount) >= 3) {
 				heartLabel3.mainTexture = okHeart;
 			}
-			if((heart + countDaill) >= 4) {
+			if((heart + heartCount) >= 4) {
 				heartLabel4.mainTexture = okHeart;
 			}
-			if((heart + countDaill) >= 5) {
+			if((heart + heartCount) >= 5) {
 				heartLabel5.mainTexture = okHeart;
 			}
 						

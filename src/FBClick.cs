@@ -22,6 +22,10 @@ public class FBClick : MonoBehaviour {
         SPFacebook.instance.Init();
         Debug.Log("SPFacebook.instance.Init ed");
 	}
+    void OnDestroy() {
+        SPFacebook.instance.OnInitCompleteAction -= OnInit;
+        SPFacebook.instance.OnAuthCompleteAction -= OnAuth;
+    }
     /// <summary>
     /// Static, so the signed-in flag survives scene reloads and is shared by every FBClick
     /// instance; LogOut is what clears it.
@@ -253,6 +257,8 @@ public class FBClick : MonoBehaviour {
         if (postRequest.error != null)
         {
             Debug.Log(" ++ " + postRequest.error);
+            loadingDialog.transform.position = new Vector3(0, 9999, 0);
+            connectFailDialog.transform.position = new Vector3(0, 0, 0);
             yield return null;
         }
         else

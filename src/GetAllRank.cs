@@ -46,9 +46,9 @@ public class GetAllRank : MonoBehaviour {
 		Debug.Log("nothing token "+(PlayerPrefs.GetString("token").Length>0?"set":"empty"));
 		Debug.Log("nothing device_id "+PlayerPrefs.GetString("device_id"));
 
-		WWW postRequest = new WWW("http://game-server.example/rank?device_id="+
+		WWW postRequest = new WWW("https://game-server.example/rank?device_id="+
 		              PlayerPrefs.GetString("device_id")+"&token="+PlayerPrefs.GetString("token"));
-		Debug.Log("http://game-server.example/rank?device_id="+
+		Debug.Log("https://game-server.example/rank?device_id="+
 		          PlayerPrefs.GetString("device_id"));
 		yield return postRequest;
 		if (postRequest.error != null) {

@@ -59,10 +59,10 @@ public class GetFBRank : MonoBehaviour {
 		Debug.Log("nothing token "+(PlayerPrefs.GetString("token").Length>0?"set":"empty"));
 		Debug.Log("nothing device_id "+PlayerPrefs.GetString("device_id"));
 
-		WWW postRequest = new WWW("http://game-server.example/facebook/score?device_id="+
+		WWW postRequest = new WWW("https://game-server.example/facebook/score?device_id="+
 		              PlayerPrefs.GetString("device_id")+"&token="+PlayerPrefs.GetString("fbtoken")+
 		              "&access_token="+SPFacebook.instance.AccessToken);
-		Debug.Log("GetFBRank http://game-server.example/facebook/score?device_id="+
+		Debug.Log("GetFBRank https://game-server.example/facebook/score?device_id="+
 		          PlayerPrefs.GetString("device_id"));
 		yield return postRequest;
 		if (postRequest.error != null) {

@@ -64,8 +64,8 @@ public class Login : MonoBehaviour {
         form.AddField("device_id", game_device_model);
         form.AddField("namespace", "monster");
         WWW postRequest = new WWW("https://game-server.example/user/fastlogin", form);
-        loadDialog.SetActive(false);
         yield return postRequest;
+        loadDialog.SetActive(false);
         if (postRequest.error != null)
         {
             Debug.Log(" error " + postRequest.error);

@@ -341,7 +341,7 @@ public class Main : MonoBehaviour {
 					}
 					
 	 				StopCoroutine("FinishFirst");
-					StartCoroutine(FinishFirst(0.3f));
+					StartCoroutine("FinishFirst", 0.3f);
 				}
 				
 				foreach (Index @in in lst) {

@@ -100,9 +100,10 @@ public class NameSent : MonoBehaviour {
             
             Debug.Log(" ++ " + postRequest.error);
             // On a network error the normal path still goes on to PlayerList, while the Facebook
-            // path stays on this screen.
+            // path shows the connect-fail dialog.
             if (PlayerPrefs.GetString("state") == "fb")
             {
+                connectFailDialog.transform.position = new Vector3(0, 0, 0);
             }
             else
             {

@@ -203,7 +203,7 @@ public class SolviTorBillingManager : MonoBehaviour {
 		}
 		form.AddField("device_id",PlayerPrefs.GetString("device_id"));
 		form.AddField ("storestring",orgJson);
-		WWW postRequest = new WWW("http://game-server.example/user/store", form );
+		WWW postRequest = new WWW("https://game-server.example/user/store", form );
 		yield return postRequest;
 		if (postRequest.error != null) {
 			Debug.Log("SolviTorBillingManager IPostData error "+postRequest.error);

@@ -150,16 +150,24 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public void StartCoroutine(IEnumerator routine)
+		public void StartCoroutine(IEnumerator routine) { StartCoroutine(routine, null); }
+
+		public void StartCoroutine(string methodName, object value)
+		{
+			var m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			StartCoroutine((IEnumerator)m.Invoke(this, new[] { value }), methodName);
+		}
+
+		void StartCoroutine(IEnumerator routine, string methodName)
 		{
 			if (destroyed) throw new NullReferenceException();
-			var r = new Engine.Routine { owner = this, body = routine };
+			var r = new Engine.Routine { owner = this, body = routine, name = methodName };
 			Engine.routines.Add(r);
 			r.Step();
 		}
 
-		// Stops only the coroutines started by name; none are.
-		public void StopCoroutine(string methodName) { }
+		// Stops only the coroutines started by name.
+		public void StopCoroutine(string methodName) { Engine.routines.RemoveAll(r => r.owner == this && r.name == methodName); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}
@@ -187,6 +195,7 @@ namespace UnityEngine
 		{
 			internal MonoBehaviour owner;
 			internal IEnumerator body;
+			internal string name;
 			internal object wait;
 			int yieldFrame;
 			float until;
@@ -281,7 +290,11 @@ namespace UnityEngine
 				foreach (Transform child in g.transform) Kill(child.gameObject);
 				g.transform.parent = null;
 				objects.Remove(g);
-				foreach (var c in g.components) c.destroyed = true;
+				foreach (var c in g.components)
+				{
+					if (c.awoken && !c.destroyed) Send(c, "OnDestroy");
+					c.destroyed = true;
+				}
 			}
 			else if (o is Component c) c.gameObject.components.Remove(c);
 			o.destroyed = true;

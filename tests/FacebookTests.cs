@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -69,6 +70,10 @@ public class FacebookTests : Fixture
 		Assert.Equal(new Vector3(0, 9999, 0), At("connectFailDialog"));
 		Assert.Equal(new Vector3(0, 999, 0), At("loadingDialog"));
 		Assert.False(fb.loadingDialog.activeSelf);
+		Environment.SetEnvironmentVariable("GAME_SERVER", null);
+		SPFacebook.account = Account("100", "Mia");
+		fb.gameObject.SendMessage("OnClick");
+		Until(() => Shown("connectFailDialog"));
 	}
 
 	[Fact]

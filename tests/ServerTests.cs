@@ -96,6 +96,9 @@ public class ServerTests : Fixture
 			Assert.Equal(new Vector3(0, 9999, 0), At("nameDialog"));
 		}
 		Environment.SetEnvironmentVariable("GAME_SERVER", null);
+		Engine.Named("connectFailDialog").transform.position = new Vector3(0, 9999, 0);
+		Name("Kim");
+		Until(() => Shown("connectFailDialog"));
 		PlayerPrefs.SetString("state", "normal");
 		Application.loadedLevelName = null;
 		Name("Kim");
