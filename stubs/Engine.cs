@@ -154,8 +154,7 @@ namespace UnityEngine
 
 		public void StartCoroutine(string methodName, object value)
 		{
-			var m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			StartCoroutine((IEnumerator)m.Invoke(this, new[] { value }), methodName);
+			StartCoroutine((IEnumerator)Engine.Method(GetType(), methodName, value).Invoke(this, new[] { value }), methodName);
 		}
 
 		void StartCoroutine(IEnumerator routine, string methodName)
@@ -268,12 +267,19 @@ namespace UnityEngine
 
 		static bool Enabled(Component c) { return !c.destroyed && (c is not Behaviour b || b.enabled); }
 
+		// The method that a message or a coroutine started by name calls, whatever its access.
+		internal static MethodInfo Method(Type type, string name, object value)
+		{
+			var key = (type, name, value != null);
+			if (!methods.TryGetValue(key, out var m))
+				methods[key] = m = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+					.FirstOrDefault(x => x.Name == name && x.GetParameters().Length == (value == null ? 0 : 1));
+			return m;
+		}
+
 		internal static void Send(Component c, string name, object value = null)
 		{
-			var key = (c.GetType(), name, value != null);
-			if (!methods.TryGetValue(key, out var m))
-				methods[key] = m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-					.FirstOrDefault(x => x.Name == name && x.GetParameters().Length == (value == null ? 0 : 1));
+			var m = Method(c.GetType(), name, value);
 			if (m == null) return;
 			try
 			{
