@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J20: the board.
+// The board.
 public class BoardTests : Fixture
 {
 	// Colours 2 and 3 in a checkerboard have no group; column 0 holds what the test paints.

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J6 and J16: Facebook sign-in and the friends ranking, on the Facebook stand-in.
+// Facebook sign-in and the friends ranking, on the Facebook stand-in.
 public class FacebookTests : Fixture
 {
 	static FacebookUserInfo Account(string id, string name)

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J21: the hammer.
+// The hammer.
 public class HammerTests : Fixture
 {
 	[Fact]

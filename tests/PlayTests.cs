@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J22: the play screen's dressing.
+// The play screen's dressing.
 public class PlayTests : Fixture
 {
 	[Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J14: the diamond store, on the store stand-in, after Login.Awake has run the billing init.
+// The diamond store, on the store stand-in, after Login.Awake has run the billing init.
 public class StoreTests : Fixture
 {
 	static UILabel Pack(string text)
