@@ -81,11 +81,11 @@ public class GetAllRank : MonoBehaviour {
 			Destroy(child.gameObject);
 		}
 		Debug.Log("showAllRank del finish");
-		string[] spearator = { "" +"/*****/"+""};
-		string[] ss = res.Split(spearator, System.StringSplitOptions.None);
-		Debug.Log(" OK " + ss[1]);
+		string[] separator = { "/*****/" };
+		string[] parts = res.Split(separator, System.StringSplitOptions.None);
+		Debug.Log(" OK " + parts[1]);
 		
-		SimpleJSON.JSONNode jsonNode = SimpleJSON.JSONNode.Parse(ss[1]);
+		SimpleJSON.JSONNode jsonNode = SimpleJSON.JSONNode.Parse(parts[1]);
 		Debug.Log("IPostData " + jsonNode.ToString());
 		string data = (string) jsonNode["data"];
 		string error = (string) jsonNode["error"];

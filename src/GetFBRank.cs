@@ -98,10 +98,10 @@ public class GetFBRank : MonoBehaviour {
 		}
 		Debug.Log("GetfbRank del finish");
 		
-		string[] spearator = { "" +"/*****/"+""};
-		string[] ss = res.Split(spearator, System.StringSplitOptions.None);
-		Debug.Log("showAllRank OK " + ss[1]);
-		SimpleJSON.JSONNode jsonNode = SimpleJSON.JSONNode.Parse(ss[1]);
+		string[] separator = { "/*****/" };
+		string[] parts = res.Split(separator, System.StringSplitOptions.None);
+		Debug.Log("showAllRank OK " + parts[1]);
+		SimpleJSON.JSONNode jsonNode = SimpleJSON.JSONNode.Parse(parts[1]);
 		Debug.Log("IPostData " + jsonNode.ToString());
 		string data = (string) jsonNode["data"];
 		string error = (string) jsonNode["error"];

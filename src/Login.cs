@@ -73,9 +73,9 @@ public class Login : MonoBehaviour {
         }
         else
         {
-            var startInex = postRequest.text.Split(new string[] { "/*****/" }, System.StringSplitOptions.None);
-            Debug.Log(" OK " + startInex[1]);
-            var N = SimpleJSON.JSONNode.Parse(startInex[1]);
+            var parts = postRequest.text.Split(new string[] { "/*****/" }, System.StringSplitOptions.None);
+            Debug.Log(" OK " + parts[1]);
+            var N = SimpleJSON.JSONNode.Parse(parts[1]);
             Debug.Log("IPostData " + N.ToString());
             string token = N["token"];
             string error = N["error"];
@@ -114,9 +114,9 @@ public class Login : MonoBehaviour {
         }
         else
         {
-            var startInex = postRequest.text.Split(new string[] { "/*****/" }, System.StringSplitOptions.None);
-            Debug.Log("IGetName OK " + startInex[1]);
-            var N = SimpleJSON.JSONNode.Parse(startInex[1]);
+            var parts = postRequest.text.Split(new string[] { "/*****/" }, System.StringSplitOptions.None);
+            Debug.Log("IGetName OK " + parts[1]);
+            var N = SimpleJSON.JSONNode.Parse(parts[1]);
             Debug.Log("IGetName " + N.ToString());
             string error = N["error"];
             string gamename = N["gamename"];

@@ -677,10 +677,10 @@ public class Main : MonoBehaviour {
 			yield return null;  
 	    }else{	
   			Debug.Log("IPostScore OK "+postRequest.text); 
-		   	string[] startInex = postRequest.text.Split(new string[] { "/*****/" }, StringSplitOptions.None);
-			Debug.Log("IGetName OK "+ startInex[1]);
+		   	string[] parts = postRequest.text.Split(new string[] { "/*****/" }, StringSplitOptions.None);
+			Debug.Log("IGetName OK "+ parts[1]);
 			
-			var N = SimpleJSON.JSONNode.Parse(startInex[1]);
+			var N = SimpleJSON.JSONNode.Parse(parts[1]);
 			Debug.Log("IGetName "+N.ToString());
 			
 			string error= N["error"];

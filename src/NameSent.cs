@@ -113,9 +113,9 @@ public class NameSent : MonoBehaviour {
         }
         else
         {
-            var startInex = postRequest.text.Split(new string[] { "/*****/" }, System.StringSplitOptions.None);
-            Debug.Log(" OK " + startInex[1]);
-            var N = SimpleJSON.JSONNode.Parse(startInex[1]);
+            var parts = postRequest.text.Split(new string[] { "/*****/" }, System.StringSplitOptions.None);
+            Debug.Log(" OK " + parts[1]);
+            var N = SimpleJSON.JSONNode.Parse(parts[1]);
             Debug.Log("IPostData " + N.ToString());
             string error = N["error"];
             if (error == "0" )
