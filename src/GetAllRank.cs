@@ -87,16 +87,16 @@ public class GetAllRank : MonoBehaviour {
 		
 		SimpleJSON.JSONNode jsonNode = SimpleJSON.JSONNode.Parse(parts[1]);
 		Debug.Log("IPostData " + jsonNode.ToString());
-		string data = (string) jsonNode["data"];
-		string error = (string) jsonNode["error"];
+		string data = jsonNode["data"];
+		string error = jsonNode["error"];
 		Debug.Log("data= "+data+" error== "+error);
 		if(error == "0"){
 			for(var i =0;i<jsonNode["data"].Count;i++ ){
-				string rank = (string) jsonNode["data"][i]["rank"];
-				string score = (string) jsonNode["data"][i]["score"];
-				string gamename = (string) jsonNode["data"][i]["gamename"];
+				string rank = jsonNode["data"][i]["rank"];
+				string score = jsonNode["data"][i]["score"];
+				string gamename = jsonNode["data"][i]["gamename"];
 				Debug.Log("rank== "+rank+" score== "+score+" gamename== "+gamename);
-				GameObject items = NGUITools.AddChild(RootGrid, ItemPref) as GameObject;	
+				GameObject items = NGUITools.AddChild(RootGrid, ItemPref);	
 				UILabel names = items.transform.FindChild("NameBG").GetComponent<UILabel>();
 				names.text = gamename;
 				UILabel scores = items.transform.FindChild("Score").GetComponent<UILabel>();

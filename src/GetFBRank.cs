@@ -103,8 +103,8 @@ public class GetFBRank : MonoBehaviour {
 		Debug.Log("showAllRank OK " + parts[1]);
 		SimpleJSON.JSONNode jsonNode = SimpleJSON.JSONNode.Parse(parts[1]);
 		Debug.Log("IPostData " + jsonNode.ToString());
-		string data = (string) jsonNode["data"];
-		string error = (string) jsonNode["error"];
+		string data = jsonNode["data"];
+		string error = jsonNode["error"];
 		Debug.Log("data= "+data+" error== "+error);
 
 		string[] names = PlayerPrefsX.GetStringArray("fbname");
@@ -115,9 +115,9 @@ public class GetFBRank : MonoBehaviour {
 		bool isc = false;
 		if(error == "0"){
 			for(var i =0;i<jsonNode["data"].Count;i++ ){
-				string fbid = (string) jsonNode["data"][i]["fbid"];
-				string rank = (string) jsonNode["data"][i]["rank"];
-				string score = (string) jsonNode["data"][i]["score"];
+				string fbid = jsonNode["data"][i]["fbid"];
+				string rank = jsonNode["data"][i]["rank"];
+				string score = jsonNode["data"][i]["score"];
 				string gamename = (string) jsonNode["data"][i]["name"]+"" ;
 				string url = "";
 				for (int j=0;j<idss.Length;j++){
@@ -156,7 +156,7 @@ public class GetFBRank : MonoBehaviour {
 			Debug.Log("showAllRank fb == "+myFriendss.Count);
 			
 			for(var i =0;i<myFriendss.Count;i++ ){
-				GameObject items = NGUITools.AddChild(RootGrid, ItemPref) as GameObject;	
+				GameObject items = NGUITools.AddChild(RootGrid, ItemPref);	
 				UILabel names1 = items.transform.FindChild("NameBG").GetComponent<UILabel>();
 				names1.text = myFriendss[i].name;
 				string scores1 = myFriendss[i].score;
