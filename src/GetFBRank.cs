@@ -14,7 +14,7 @@ public class GetFBRank : MonoBehaviour {
 	
 	int count;
 	
-	IEnumerator Start(string url,UITexture txt) {
+	IEnumerator LoadHeadImage(string url,UITexture txt) {
 		WWW     www = new WWW(url);
 		yield return www;
 		
@@ -112,7 +112,7 @@ public class GetFBRank : MonoBehaviour {
 		string[] urls = PlayerPrefsX.GetStringArray("fburl");
 		int meScore =PlayerPrefs.GetInt("fbscore", 0);
 		int numCount = jsonNode["data"].Count+1;
-		bool isc = false;
+		bool meListed = false;
 		if(error == "0"){
 			for(var i =0;i<jsonNode["data"].Count;i++ ){
 				string fbid = jsonNode["data"][i]["fbid"];
@@ -133,21 +133,21 @@ public class GetFBRank : MonoBehaviour {
 					}
 
 				}
-				if(!isc){
-					int cc = int.Parse(score);
-					if(cc<=meScore){
+				if(!meListed){
+					int friendScore = int.Parse(score);
+					if(friendScore<=meScore){
 						myFriendss.Add(new FBItem(SPFacebook.instance.UserId,
 					                      PlayerPrefs.GetString("fbgamename",""),
 					                       (numCount+1)+"",meScore+"",
 					                      SPFacebook.instance.userInfo.GetProfileUrl(FacebookProfileImageSize.square)));
-						isc = true;
+						meListed = true;
 					}
 				}
 				
 				myFriendss.Add(new FBItem(fbid,gamename,(numCount+1)+"",score,url));
 				Debug.Log("fbid== "+fbid +"rank== "+rank+" score== "+score+" gamename== "+gamename+" url== "+url);
 			}
-			if(!isc){
+			if(!meListed){
 				myFriendss.Add(new FBItem(SPFacebook.instance.UserId,
 				                      PlayerPrefs.GetString("fbgamename",""),
 				                       (numCount+1)+"",meScore+"",
@@ -173,7 +173,7 @@ public class GetFBRank : MonoBehaviour {
 				UITexture ranklist = items.transform.FindChild("RankList").GetComponent<UITexture>();
 				UITexture HeadBG = items.transform.FindChild("HeadBG").GetComponent<UITexture>();
 
-				StartCoroutine( Start(myFriendss[i].imgUrl,HeadBG) );			
+				StartCoroutine( LoadHeadImage(myFriendss[i].imgUrl,HeadBG) );			
 
 				if(i ==0){
 					Texture head = (Texture)Resources.Load("rank_medal_a",typeof(Texture));
