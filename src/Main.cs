@@ -316,14 +316,14 @@ public class Main : MonoBehaviour {
 			// score or the board.
 			if (lst.Count >= 2) {
 				music.PlayOneShot(playPop);//發出聲音
-				int countb = lst.Count;
+				int blockCount = lst.Count;
 				// Points per block: 10 for 2 to 5 blocks, 5 for 6 to 8, 10 for 9 to 11 and 20 for 12
 				// or more. For example, 4 blocks give 40 points and 7 blocks give 35.
-				if (countb >= 12) {
+				if (blockCount >= 12) {
 					jiesuan = 20;
-				} else if (countb >= 9) {
+				} else if (blockCount >= 9) {
 					jiesuan = 10;
-				} else if (countb >= 6) {
+				} else if (blockCount >= 6) {
 					jiesuan = 5;
 				}
 				_score += jiesuan * lst.Count;
@@ -331,10 +331,10 @@ public class Main : MonoBehaviour {
 				if(jiesuan <(jiesuan*lst.Count)){
 					 										
 					// Range(int,int) excludes the upper bound, so 3 reaches all three sparks.
-					int fp = UnityEngine.Random.Range(0,3);
-					if(fp == 0){
+					int spark = UnityEngine.Random.Range(0,3);
+					if(spark == 0){
 						Spark1.SetActive(true); 
-					}else if(fp ==1){
+					}else if(spark ==1){
 						Spark2.SetActive(true); 
 					}else{
 						Spark3.SetActive(true); 
@@ -610,12 +610,12 @@ public class Main : MonoBehaviour {
 	/// </summary>
 	private void startNew() {
  
-		//first game when state = 1 no stone
-		int state = PlayerPrefs.GetInt("stage");
+		//first game when stage = 1 no stone
+		int stage = PlayerPrefs.GetInt("stage");
 	
 		//random stone
 		int count =0;
-		int maxStone =state *2;
+		int maxStone =stage *2;
 
 		for (int col = 0; col < WIDTH; col++) {
 		  for (int row = 0; row < HEIGHT; row++) {
@@ -624,7 +624,7 @@ public class Main : MonoBehaviour {
 
 			//create block stone
 			Block block = GetRandomBlock();
-			if(state != 1 && UnityEngine.Random.Range(0,10) ==8 && maxStone >count){
+			if(stage != 1 && UnityEngine.Random.Range(0,10) ==8 && maxStone >count){
 				block = block_stone;
 				count ++;
 			}
@@ -645,7 +645,7 @@ public class Main : MonoBehaviour {
 		
 		
 		//史萊姆怪出現於第二關
-		if(state ==2 &&PlayerPrefs.GetInt("showStage2Info",0) ==0){
+		if(stage ==2 &&PlayerPrefs.GetInt("showStage2Info",0) ==0){
 			gameInfo.SetActive(true);
 			gameInfoShow = true;
 			PlayerPrefs.SetInt("showStage2Info",999);
