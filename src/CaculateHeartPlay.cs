@@ -20,9 +20,8 @@ public class CaculateHeartPlay : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Adds one heart per elapsed unit of the stored time, capping at 5. The value is in minutes
-	/// because it is total seconds divided by 60. The timestamp is reset only when at least one
-	/// unit has passed, and any parse failure leaves the hearts unchanged.
+	/// Adds one heart per minute since the stored time, capping at 5. The timestamp is reset only
+	/// when at least one minute has passed, and any parse failure leaves the hearts unchanged.
 	/// </summary>
 	private void setkHeartTime(){
 		
@@ -33,21 +32,21 @@ public class CaculateHeartPlay : MonoBehaviour {
 
 			   if(currentHeart<5){  
 				 
-			       double hours = System.Convert.ToInt32(Math.Ceiling (ts.TotalSeconds))/60 ;
+			       double minutes = System.Convert.ToInt32(Math.Ceiling (ts.TotalSeconds))/60 ;
 				 
-				   if(hours >=1){
+				   if(minutes >=1){
  					  
 					    if(PlayerPrefs.GetInt("HEART") >= 6){
-						   Debug.Log("hearts xx== "+ currentHeart+"   h== "+ hours);
+						   Debug.Log("hearts xx== "+ currentHeart+"   h== "+ minutes);
 					    }else{
  						    // If the refill would reach 6 or more, hearts are set to 5 instead.
- 						    if((currentHeart+hours) >=6){
+ 						    if((currentHeart+minutes) >=6){
 							   PlayerPrefs.SetInt("HEART",5);		
 						   }else{
-							   PlayerPrefs.SetInt("HEART", PlayerPrefs.GetInt("HEART")+(int)hours);
+							   PlayerPrefs.SetInt("HEART", PlayerPrefs.GetInt("HEART")+(int)minutes);
 						  }
  		
-						  Debug.Log("hearts oo== "+ (currentHeart+hours) +" h== "+ hours );
+						  Debug.Log("hearts oo== "+ (currentHeart+minutes) +" h== "+ minutes );
 					   }
 			
 						PlayerPrefs.SetString("playteime", DateTime.UtcNow+"");//紀錄開始遊戲的時間	 

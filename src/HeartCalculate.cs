@@ -9,10 +9,10 @@ public class HeartCalculate : MonoBehaviour {
 	public UILabel secondLabel;
 	// Use this for initialization
 	void Start () {
-		 int firsstStrat = PlayerPrefs.GetInt("firstStart");
+		 int firstStart = PlayerPrefs.GetInt("firstStart");
 		
 		 int hearts = PlayerPrefs.GetInt("HEART", 0);
-		if(hearts == 0&&firsstStrat==0){
+		if(hearts == 0&&firstStart==0){
 			PlayerPrefs.SetInt("HEART", 5);
 			PlayerPrefs.SetInt("firstStart",8);
 		}
@@ -46,17 +46,17 @@ public class HeartCalculate : MonoBehaviour {
 				
 				if(totalMins >= 5){
 //					1分钟=60秒 5分钟=300秒
-					int t1 = totalMins/5;
+					int timeHeart = totalMins/5;
 					
 					if(PlayerPrefs.GetInt("HEART")>=6){
 						Debug.Log("hearts nothing== "+onHeart+"   h== "+totalMins);
 					}else{
-						if(onHeart+t1>=6){
+						if(onHeart+timeHeart>=6){
 							PlayerPrefs.SetInt("HEART", 5);
 						}else{
-							PlayerPrefs.SetInt("HEART", PlayerPrefs.GetInt("HEART")+t1);
+							PlayerPrefs.SetInt("HEART", PlayerPrefs.GetInt("HEART")+timeHeart);
 						}
-						Debug.Log("hearts oo== "+(onHeart+totalMins)+" timeHeart== "+t1+"  hearts== "+onHeart);
+						Debug.Log("hearts oo== "+(onHeart+totalMins)+" timeHeart== "+timeHeart+"  hearts== "+onHeart);
 					}
 					PlayerPrefs.SetString("playteime", DateTime.UtcNow+"");
 
