@@ -43,26 +43,26 @@ public class DiamondAndHummerShow : MonoBehaviour {
 
 		// The label text must be a plain integer, because Convert.ToInt32 throws otherwise, before
 		// anything is moved or saved.
-		int countDaill = System.Convert.ToInt32(count.text);
+		int cost = System.Convert.ToInt32(count.text);
 
 		buyHeartDialog.transform.position = new Vector3(0f, 9999f, 0f);
 		
-		if(countDaill > diamond) {
+		if(cost > diamond) {
 			DimaonEnouthDialog.transform.position = new Vector3(0f, 0f, 0f);
 			Debug.Log("Diadmon no enouth ");
 		} else {
 			int heartCount = 0;
 			// Maps diamond cost to hearts granted: 3→3, 6→7, 9→15, 12→22, 15→30. Any other cost
 			// still deducts diamonds but grants 0 hearts.
-			if(countDaill == 3) {
+			if(cost == 3) {
 				heartCount = 3;
-			} else if(countDaill == 6) {
+			} else if(cost == 6) {
 				heartCount = 7;
-			} else if(countDaill == 9) {
+			} else if(cost == 9) {
 				heartCount = 15;
-			} else if(countDaill == 12) {
+			} else if(cost == 12) {
 				heartCount = 22;
-			} else if(countDaill == 15) {
+			} else if(cost == 15) {
 				heartCount = 30;
 			}
 			
@@ -83,11 +83,11 @@ public class DiamondAndHummerShow : MonoBehaviour {
 			}
 						
 			// The balance cannot go negative here, since a cost above it took the branch above.
-			PlayerPrefs.SetInt("Diamond", diamond - countDaill);
-			dimaondLb.text = (diamond - countDaill) + "";
+			PlayerPrefs.SetInt("Diamond", diamond - cost);
+			dimaondLb.text = (diamond - cost) + "";
 			PlayerPrefs.SetInt("HEART", heart + heartCount);
 
-			Debug.Log("setDiadmon== " + heartCount + " buyCount== " + countDaill);
+			Debug.Log("setDiadmon== " + heartCount + " buyCount== " + cost);
 		}
 		
 		// Reactivated on both branches.

@@ -48,28 +48,28 @@ public class SynoLixBillingManager: MonoBehaviour
     }
     public void ScrollViewBuy(UILabel label)
     {
-        string abb = label.text;
-        Debug.Log("count= = " + abb);
+        string count = label.text;
+        Debug.Log("count= = " + count);
 
         // Only the exact label texts 1, 6, 15, 30 and 60 start a purchase; any other text does
         // nothing.
-        if (abb == "1")
+        if (count == "1")
         {
             AndroidInAppPurchaseManager.instance.purchase(Diamond_1);
         }
-        else if (abb == "6")
+        else if (count == "6")
         {
             AndroidInAppPurchaseManager.instance.purchase(Diamond_6);
         }
-        else if (abb == "15")
+        else if (count == "15")
         {
             AndroidInAppPurchaseManager.instance.purchase(Diamond_15);
         }
-        else if (abb == "30")
+        else if (count == "30")
         {
             AndroidInAppPurchaseManager.instance.purchase(Diamond_30);
         }
-        else if (abb == "60")
+        else if (count == "60")
         {
             AndroidInAppPurchaseManager.instance.purchase(Diamond_60);
         }
