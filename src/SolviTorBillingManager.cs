@@ -264,20 +264,20 @@ public class SolviTorBillingManager : MonoBehaviour {
 				if(SA_Singleton<AndroidInAppPurchaseManager>.instance.inventory.IsProductPurchased
 				   (SolviTorBillingManager.Diamond_1)){
 					consume(SolviTorBillingManager.Diamond_1);
-					UnityEngine.Debug.Log("isInited GPaymnetManagerExample.consume (Diamond_1)");
+					UnityEngine.Debug.Log("isInited SolviTorBillingManager.consume (Diamond_1)");
 				}else if(SA_Singleton<AndroidInAppPurchaseManager>.instance.inventory.IsProductPurchased(SolviTorBillingManager.Diamond_6)){
 					consume(SolviTorBillingManager.Diamond_6);
-					UnityEngine.Debug.Log("isInited GPaymnetManagerExample.consume (Diamond_6)");
+					UnityEngine.Debug.Log("isInited SolviTorBillingManager.consume (Diamond_6)");
 				}else if(SA_Singleton<AndroidInAppPurchaseManager>.instance.inventory.IsProductPurchased(SolviTorBillingManager.Diamond_15)){
 					consume(SolviTorBillingManager.Diamond_15);
-					UnityEngine.Debug.Log("isInited GPaymnetManagerExample.consume (Diamond_15)");
+					UnityEngine.Debug.Log("isInited SolviTorBillingManager.consume (Diamond_15)");
 				}else if(SA_Singleton<AndroidInAppPurchaseManager>.instance.inventory.IsProductPurchased(SolviTorBillingManager.Diamond_30)){
 					consume(SolviTorBillingManager.Diamond_30);
-					UnityEngine.Debug.Log("isInited GPaymnetManagerExample.consume (Diamond_30)");
+					UnityEngine.Debug.Log("isInited SolviTorBillingManager.consume (Diamond_30)");
 				}else if(SA_Singleton<AndroidInAppPurchaseManager>.instance.inventory.IsProductPurchased
 				         (SolviTorBillingManager.Diamond_60)){
 					consume(SolviTorBillingManager.Diamond_60);
-					UnityEngine.Debug.Log("isInited GPaymnetManagerExample.consume (Diamond_60)");
+					UnityEngine.Debug.Log("isInited SolviTorBillingManager.consume (Diamond_60)");
 				}
 			}
 			
