@@ -86,30 +86,30 @@ public class FBClick : MonoBehaviour {
         
         if (res.Error == null) {
             Debug.Log("SPFacebook.instance.friendsList ==" + SPFacebook.instance.friendsList.Count);
-            int tmpId = 0;
+            int index = 0;
             if (SPFacebook.instance.friendsList.Count >=1)
             {
                 // The three arrays are index-aligned: entry i of fbname, fbid and fburl describe
                 // the same friend.
-                string[] tmpName = new string[SPFacebook.instance.friendsList.Count];
-                string[] tmpId1 = new string[SPFacebook.instance.friendsList.Count];
-                string[] tmpUrl1 = new string[SPFacebook.instance.friendsList.Count];
+                string[] names = new string[SPFacebook.instance.friendsList.Count];
+                string[] ids = new string[SPFacebook.instance.friendsList.Count];
+                string[] urls = new string[SPFacebook.instance.friendsList.Count];
                 foreach (FacebookUserInfo data in SPFacebook.instance.friendsList)
                 {
                     // Appending string.Empty turns a null field into "", so the stored arrays
                     // never hold null.
-                    tmpName[tmpId] = data.name + string.Empty;
-                    tmpId1[tmpId] = data.id + string.Empty;
-                    tmpUrl1[tmpId] = data.GetProfileUrl(FacebookProfileImageSize.large) + string.Empty;
-                    Debug.Log("names[g] ==" + tmpName[tmpId] + " idss[g]== " + tmpId1[tmpId] + " urls[g]== " + tmpUrl1[tmpId] + " count== " + tmpName.Length);
+                    names[index] = data.name + string.Empty;
+                    ids[index] = data.id + string.Empty;
+                    urls[index] = data.GetProfileUrl(FacebookProfileImageSize.large) + string.Empty;
+                    Debug.Log("names[g] ==" + names[index] + " idss[g]== " + ids[index] + " urls[g]== " + urls[index] + " count== " + names.Length);
                     
-                    tmpId += 1;
+                    index += 1;
                 }
 
 
-                PlayerPrefsX.SetStringArray("fbname", tmpName);
-                PlayerPrefsX.SetStringArray("fbid", tmpId1);
-                PlayerPrefsX.SetStringArray("fburl", tmpUrl1);
+                PlayerPrefsX.SetStringArray("fbname", names);
+                PlayerPrefsX.SetStringArray("fbid", ids);
+                PlayerPrefsX.SetStringArray("fburl", urls);
                 Debug.Log("IsFrindsInfoLoaded true..");
                 loadingDialog.transform.position = new Vector3(0, 9999, 0);
                 loadingDialog.SetActive(true);
@@ -272,13 +272,13 @@ public class FBClick : MonoBehaviour {
             // handled as a failure.
             if (error == "0"  )
             {
-                string fbtokem = N["token"];
+                string fbtoken = N["token"];
                 string username = N["username"];
                 string gamename = N["gamename"];
-                Debug.Log("fbtokem FBLogin== " + (string.IsNullOrEmpty(fbtokem) ? "none" : "received"));
+                Debug.Log("fbtoken FBLogin== " + (string.IsNullOrEmpty(fbtoken) ? "none" : "received"));
                 Debug.Log("username== " + username);
                 Debug.Log("gamename== " + gamename);
-                PlayerPrefs.SetString("fbtoken", fbtokem);
+                PlayerPrefs.SetString("fbtoken", fbtoken);
                 PlayerPrefs.SetString("fbgamename", gamename);
                 PlayerPrefs.SetString("fbusername", username);
                 // The name dialog only follows a real button press; connectDialogHide clears
