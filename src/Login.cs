@@ -60,8 +60,7 @@ public class Login : MonoBehaviour {
 
         // Saved at once so the id stays the same if the app quits before the reply comes back.
         PlayerPrefs.Save();
-        game_device_model = PlayerPrefs.GetString("device_id");
-        form.AddField("device_id", game_device_model);
+        form.AddField("device_id", PlayerPrefs.GetString("device_id"));
         form.AddField("namespace", "monster");
         WWW postRequest = new WWW("https://game-server.example/user/fastlogin", form);
         yield return postRequest;
@@ -83,7 +82,7 @@ public class Login : MonoBehaviour {
             // A token is stored only when error is "0" and the token is not empty.
             if (error == "0" && token.Length >= 1)
             {
-                PlayerPrefs.SetString("token", token + string.Empty);
+                PlayerPrefs.SetString("token", token);
                 PlayerPrefs.SetString("username", username);
                 Debug.Log("username " + PlayerPrefs.GetString("username"));
                 Debug.Log("gamename " + PlayerPrefs.GetString("gamename"));

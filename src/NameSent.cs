@@ -16,7 +16,7 @@ public class NameSent : MonoBehaviour {
     public void NameNeter()
     {
         var name = nameLb.text;
-        bool nameValue = false;
+        bool hasSymbol = false;
         // Accepted length is 2 to 16 characters; anything else starts the label shake for 1.5
         // seconds.
         if (name.Length <= 1 || name.Length >= 17)
@@ -48,11 +48,11 @@ public class NameSent : MonoBehaviour {
                 name[g] == '*' || name[g] == '<' || name[g] == '>' || name[g] == '?' ||
                 name[g] == '`' || name[g] == '~' || name[g] == '\'' || name[g] == '\"')
             {
-                nameValue = true;
+                hasSymbol = true;
                 break;
             }
         } 
-        if(nameValue)
+        if(hasSymbol)
         {
             tw1.enabled = true;
             tw1.style = UITweener.Style.Loop;
