@@ -243,6 +243,7 @@ namespace UnityEngine
 				if (c.started && Enabled(c) && c.gameObject.activeInHierarchy) Send(c, "Update");
 			foreach (var r in routines.ToArray())
 			{
+				if (!routines.Contains(r)) continue; // stopped by a routine stepped before it
 				if (r.owner.destroyed) routines.Remove(r);
 				else if (r.Ready()) r.Step();
 			}
